@@ -1,0 +1,9 @@
+namespace XNALibrary
+{
+    public enum FadeCancelOptions
+    {
+        Source,
+        Target,
+        Current
+    }
+}

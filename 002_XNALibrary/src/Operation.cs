@@ -1,0 +1,8 @@
+namespace XNALibrary
+{
+    public enum Operation
+    {
+        Load,
+        Save
+    }
+}
