@@ -8,8 +8,6 @@ using XNALibrary;
 
 namespace Backyard_Battles
 {
-    public delegate void dropHeart(object sender, GroundHeight args);
-
     public class GroundHeight : EventArgs
     {
         public float groundHeight, depth;

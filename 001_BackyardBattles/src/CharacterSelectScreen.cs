@@ -12,6 +12,13 @@ namespace Backyard_Battles
 {
     public class CharacterSelectScreen : MenuScreen
     {
+        // Places the two entries about the centre of the screen.
+        const float Buffer = 340;
+        const float BufferHalf = Buffer / 2;
+
+        Vector2 screenCenter { get { return screenManager.screenCenter; } }
+        int screenHeight { get { return screenManager.screenHeight; } }
+
         public Sprite background, gun, strip;
 
 

@@ -15,6 +15,8 @@ namespace Backyard_Battles
     /// </summary>
     public class DeathScreen : MenuScreen
     {
+        public enum MenuIndex { tRetry, tMainMenu }
+
         Sprite background;
         public Sprite gun, strip;
 

@@ -7,12 +7,9 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 using ProjectMercury;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
 using ProjectMercury.Renderers;
 
 using XNALibrary;

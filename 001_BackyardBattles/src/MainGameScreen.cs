@@ -10,8 +10,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using XNALibrary;
 using ProjectMercury;
-using ProjectMercury.Modifiers;
-using ProjectMercury.Emitters;
 using ProjectMercury.Renderers;
 
 namespace Backyard_Battles
@@ -659,7 +657,9 @@ namespace Backyard_Battles
 
         public override void Draw(SpriteBatch spriteBatch, XNALibrary.PrimitiveBatch primBatch)
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None, cam.Transform);
+            // The layer depths used here (-10 to 100) lie outside 0..1, which depth clipping would drop.
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null,
+                new RasterizerState { CullMode = CullMode.None, DepthClipEnable = false }, null, cam.Transform);
 
             for (int i = 0; i < 10; i++)
             {

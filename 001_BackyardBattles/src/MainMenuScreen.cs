@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XNALibrary;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 #endregion
 
@@ -16,6 +15,8 @@ namespace Backyard_Battles
 
     public class MainMenuScreen : MenuScreen
     {
+        public enum MenuIndex { tPlay, tOptions, tCredits }
+
         public Sprite background, gun, strip;
 
         public bool askedForStorage;

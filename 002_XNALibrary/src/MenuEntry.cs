@@ -10,6 +10,16 @@ namespace XNALibrary
 {
     public class MenuEntry
     {
+        /// <summary>
+        /// Each entry's position in its screen's list: the trial screen's three, then the options
+        /// screen's three.
+        /// </summary>
+        public enum Entry
+        {
+            PURCHASE = 0, SIGN_IN = 1, CONTINUE = 2,
+            SOUND = 0, MUSIC = 1, HOW_TO_PLAY = 2
+        }
+
         #region Fields
         private int entryIndex;
         private string entryText;

@@ -22,6 +22,11 @@ namespace XNALibrary
 
         }
 
+        public MenuScreen(ScreenManager screenManager)
+            : base(screenManager)
+        {
+        }
+
         public virtual void HandleMenuInput()
         {
             if (GameManager.input.keyPressed(Keys.Up) || GameManager.input.ButtonPressed(GameManager.player.Index, Buttons.DPadUp)

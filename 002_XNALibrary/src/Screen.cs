@@ -15,7 +15,7 @@ namespace XNALibrary
         
         public enum ScreenState
         {
-            Active, Hidden, TransitionOn, TransitionOff, CoveredBy
+            Active, Hidden, TransitionOn, TransitionOff, CoveredBy, Startup, UnloadTo
         }
 
         private bool isPopup = false;
@@ -81,6 +81,11 @@ namespace XNALibrary
         public Screen()
         {
 
+        }
+
+        public Screen(ScreenManager screenManager)
+        {
+            this.screenManager = screenManager;
         }
 
         public virtual void LoadContent()

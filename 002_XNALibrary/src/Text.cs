@@ -136,6 +136,15 @@ namespace XNALibrary
         }
 
         /// <summary>
+        /// Draws at the given scale instead of the stored Scale, with the stored Rotation, Effects
+        /// and CurrentJustification.
+        /// </summary>
+        public void Draw(string text, Vector2 position, Vector2 scale, Color color)
+        {
+            Draw(text, position, scale, color, rotation, currentJustification);
+        }
+
+        /// <summary>
         /// Takes the alignment from CurrentJustification, as the first overload does.
         /// </summary>
         public void Draw(string text, Vector2 position, Color color, float rotation)
