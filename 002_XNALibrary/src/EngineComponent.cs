@@ -133,6 +133,10 @@ namespace XNALibrary
             // run.
             screen.ScreenManager = this;
             screen.LoadContent();
+            // Only the Startup screen runs from the start; every other screen, UnloadTo ones
+            // included, stays hidden until SwapScreen shows it.
+            screen.CurrentScreenState = screen.CurrentScreenState == Screen.ScreenState.Startup
+                ? Screen.ScreenState.TransitionOn : Screen.ScreenState.Hidden;
             screens.Add(name, screen);
         }
 
