@@ -74,11 +74,17 @@ namespace XNALibrary
 
         public override void Update(GameTime gameTime)
        {
+            // A screen shown during this pass starts running on the next frame, so that it does not
+            // also handle the press that showed it.
+            List<Screen> runningAtStart = screens.Values.Where(s => s.CurrentScreenState != Screen.ScreenState.Hidden &&
+                s.CurrentScreenState != Screen.ScreenState.CoveredBy).ToList();
+
             for (int i = 0; i < screens.Count; i++)
             {
                 // Screens update in the dictionary's enumeration order. ElementAt walks the values
                 // again for each index.
                 if (screens.Values.ElementAt(i).CurrentScreenState != Screen.ScreenState.Hidden &&
+                    runningAtStart.Contains(screens.Values.ElementAt(i)) &&
                     screens.Values.ElementAt(i).CurrentScreenState != Screen.ScreenState.CoveredBy)
                 {
                     screens.Values.ElementAt(i).Update(gameTime);
