@@ -93,7 +93,7 @@ namespace Backyard_Battles
             if (GameManager.input.ButtonPressed(GameManager.player.Index, Buttons.B) ||
                 GameManager.input.keyPressed(Keys.B))
             {
-                GameManager.screens.SwapScreen("Campaign Intro", "MainGame");
+                GameManager.screens.SwapScreen("Campaign End", "Credits");
             }
             if (GameManager.input.ButtonPressed(GameManager.player.Index, Buttons.A) ||
                 GameManager.input.keyPressed(Keys.A))
