@@ -77,10 +77,38 @@ namespace Tests
         /// </summary>
         public void Press(Keys key, int frames = 1)
         {
-            keys.Add(key);
+            Hold(key);
             Frames(frames);
-            keys.Remove(key);
+            Release(key);
             Frames(1);
+        }
+
+        public void Hold(Keys key)
+        {
+            keys.Add(key);
+        }
+
+        public void Release(Keys key)
+        {
+            keys.Remove(key);
+        }
+
+        /// <summary>
+        /// Draws one screen, or whatever draw does, into a 1280x720 target and gives its pixels.
+        /// </summary>
+        public Color[] Render(Action draw)
+        {
+            var device = Game.GraphicsDevice;
+            using (var target = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(device, 1280, 720))
+            {
+                device.SetRenderTarget(target);
+                device.Clear(Color.Transparent);
+                draw();
+                device.SetRenderTarget(null);
+                var pixels = new Color[1280 * 720];
+                target.GetData(pixels);
+                return pixels;
+            }
         }
 
         /// <summary>
