@@ -93,7 +93,7 @@ namespace Tests
 
                 h.Pad.Axis(VirtualPad.RightTrigger, 1);
                 h.Frames(2);
-                Assert.Equal(1, bullets.Count);
+                Assert.Single(bullets);
                 h.Frames(8);
                 h.Pad.Axis(VirtualPad.RightTrigger, -1);
                 h.Frames(1);
