@@ -15,7 +15,7 @@ namespace XNALibrary
                 return transform = Matrix.CreateTranslation(new Vector3(-GameManager.screens.screenCenter.X, -GameManager.screens.screenCenter.Y, 0)) *
                     Matrix.CreateRotationZ(this.rotation) *
                     Matrix.CreateScale(new Vector3(scale, scale, 0)) *
-                    Matrix.CreateTranslation(new Vector3(-position.X, position.Y, 0)) *
+                    Matrix.CreateTranslation(new Vector3(-position.X, -position.Y, 0)) *
                     Matrix.CreateTranslation(new Vector3(GameManager.screens.screenCenter.X, GameManager.screens.screenCenter.Y, 0));
             }
         }

@@ -196,7 +196,7 @@ namespace XNALibrary
             {
                 checkCollisionPoly.Position = segment * i;
                 checkCollisionPoly.MovePoints();
-                checkCollisionPoly2.Position = segment * i;
+                checkCollisionPoly2.Position = velocity2 / 100 * i;
                 checkCollisionPoly2.MovePoints();
                 if (Collision.PolygonCollision(checkCollisionPoly2, checkCollisionPoly))
                 {

@@ -159,13 +159,13 @@ namespace XNALibrary
             {
                 origin.X = 0;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (currentJustification == Justification.Right)
             {
                 origin.X = this.Measure(text).X;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
         }
 
@@ -179,19 +179,19 @@ namespace XNALibrary
             {
                 origin.X = this.Measure(text).X / 2;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Left)
             {
                 origin.X = 0;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Right)
             {
                 origin.X = this.Measure(text).X;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
         }
 
@@ -205,19 +205,19 @@ namespace XNALibrary
             {
                 origin.X = this.Measure(text).X / 2;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Left)
             {
                 origin.X = 0;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
             if (justification == Justification.Right)
             {
                 origin.X = this.Measure(text).X;
                 origin.Y = this.Measure(text).Y / 2;
-                GameManager.spriteBatch.DrawString(font, text, position, color, this.rotation, origin, this.scale, effects, 0);
+                GameManager.spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, effects, 0);
             }
         }
 	}
