@@ -16,21 +16,12 @@ namespace Tests
     /// </summary>
     public class FlowTests
     {
-        static void StartTrialLevel(GameHarness h)
-        {
-            h.Show("Company", "Trial");
-            h.Press(Keys.Right);
-            h.Press(Keys.Right);
-            h.Press(Keys.A);
-            h.Seconds(1.1);
-        }
-
         [Fact]
         public void PauseResumesAndTogglesSoundInItsSubMenu()
         {
             using (var h = new GameHarness())
             {
-                StartTrialLevel(h);
+                h.StartTrialLevel();
                 h.Press(Keys.Escape);
                 h.Seconds(1.1);
                 Assert.Equal(new[] { "Pause" }, h.Running());
@@ -64,7 +55,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                StartTrialLevel(h);
+                h.StartTrialLevel();
                 h.Pad.Dispose();
                 h.Frames(3);
                 Assert.Equal(Screen.ScreenState.CoveredBy, h.Screen("MainGame").CurrentScreenState);
@@ -77,7 +68,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                StartTrialLevel(h);
+                h.StartTrialLevel();
                 h.Press(Keys.Escape);
                 h.Seconds(1.1);
                 h.Press(Keys.Left);
@@ -104,7 +95,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                StartTrialLevel(h);
+                h.StartTrialLevel();
                 var old = h.Screen<MainGameScreen>("MainGame");
                 h.Show("MainGame", "Death");
                 Assert.Equal(new[] { "Death" }, h.Running());
@@ -127,7 +118,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                StartTrialLevel(h);
+                h.StartTrialLevel();
                 h.Show("MainGame", "LevelWon");
                 h.Press(Keys.A);
                 h.Seconds(1.1);

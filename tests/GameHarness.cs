@@ -52,17 +52,34 @@ namespace Tests
             typeof(Guide).GetField("isTrialMode", Any).SetValue(null, !purchased);
         }
 
+        /// <summary>
+        /// The volume of the XACT category "Default", which AudioManager.SoundVolumeAll sets.
+        /// </summary>
+        public static float DefaultCategoryVolume()
+        {
+            var engine = Get<Microsoft.Xna.Framework.Audio.AudioEngine>(GameManager.audio, "engine");
+            return Get<float[]>(engine.GetCategory("Default"), "_volume")[0];
+        }
+
         public static void SignOut()
         {
             object gamers = typeof(SignedInGamerCollection).GetField("gamers", Any).GetValue(Gamer.SignedInGamers);
             ((System.Collections.IList)gamers).Clear();
         }
 
+        /// <summary>
+        /// Runs that many frames, each one update of 1/60 s of game time and one draw, however
+        /// long the frame takes here (the game's fixed-step Tick would catch up with extra updates).
+        /// </summary>
         public void Frames(int count)
         {
+            var game = typeof(Microsoft.Xna.Framework.Game);
+            var timer = (System.Diagnostics.Stopwatch)game.GetField("_gameTimer", Any).GetValue(Game);
             for (int i = 0; i < count; i++)
             {
                 pumpEvents.Invoke(platform, null);
+                game.GetField("_accumulatedElapsedTime", Any).SetValue(Game, Game.TargetElapsedTime);
+                game.GetField("_previousTicks", Any).SetValue(Game, timer.Elapsed.Ticks);
                 Game.Tick();
             }
         }
@@ -120,6 +137,19 @@ namespace Tests
             Frames(2);
             Pad.Button(button, false);
             Frames(1);
+        }
+
+        /// <summary>
+        /// From the trial screen, Continue starts the trial level.
+        /// </summary>
+        public Backyard_Battles.MainGameScreen StartTrialLevel()
+        {
+            Show("Company", "Trial");
+            Press(Keys.Right);
+            Press(Keys.Right);
+            Press(Keys.A);
+            Seconds(1.1);
+            return Screen<Backyard_Battles.MainGameScreen>("MainGame");
         }
 
         public Screen Screen(string name)

@@ -17,16 +17,6 @@ namespace Tests
     /// </summary>
     public class GameplayTests
     {
-        static MainGameScreen StartTrialLevel(GameHarness h)
-        {
-            h.Show("Company", "Trial");
-            h.Press(Keys.Right);
-            h.Press(Keys.Right);
-            h.Press(Keys.A);
-            h.Seconds(1.1);
-            return h.Screen<MainGameScreen>("MainGame");
-        }
-
         static int Particles(ParticleEffect effect)
         {
             return GameHarness.Get<IList>(effect, "Particles").Count;
@@ -37,7 +27,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var player = g.mainPlayer;
                 float startX = player.position.X;
 
@@ -64,7 +54,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var player = g.mainPlayer;
 
                 player.position = new Vector2(650, 360);
@@ -87,7 +77,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var player = g.mainPlayer;
                 var bullets = GameHarness.Get<IList>(player, "waterBullets");
 
@@ -119,7 +109,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var arm = GameHarness.Get<Sprite>(g.mainPlayer, "rightArm");
 
                 h.Pad.Axis(VirtualPad.RightY, -1);
@@ -139,7 +129,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var player = g.mainPlayer;
                 var bullets = GameHarness.Get<IList>(player, "waterBullets");
                 g.antSpawn2.Spawn();
@@ -174,7 +164,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var player = g.mainPlayer;
                 g.beeSpawn.Spawn();
                 var bee = g.bees.Last();
@@ -201,7 +191,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var player = g.mainPlayer;
                 GameHarness.Set(player, "health", 15f);
                 g.antSpawn2.Spawn();
@@ -230,7 +220,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 var player = g.mainPlayer;
 
                 // Facing the left fountain's tap.
@@ -260,7 +250,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 h.Seconds(2.1);
 
                 Assert.Equal(2, g.ants.Count);
@@ -277,7 +267,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 foreach (var area in new[] { g.beeSpawn, g.antSpawn, g.antSpawn2, g.hopperSpawn1, g.hopperSpawn2, g.hopperSpawn3, g.hopperSpawn4, g.hopperSpawn5 })
                     area.spawnCount = 0;
                 h.Seconds(1.5);
@@ -293,7 +283,7 @@ namespace Tests
         {
             using (var h = new GameHarness())
             {
-                var g = StartTrialLevel(h);
+                var g = h.StartTrialLevel();
                 h.Frames(5);
                 foreach (var fountain in g.obstacles.OfType<Fountain>())
                     Assert.True(Particles(GameHarness.Get<ParticleEffect>(fountain, "effect")) > 0);

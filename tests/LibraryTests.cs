@@ -305,8 +305,7 @@ namespace Tests
                 Assert.False(audio.IsSoundPlaying(null));
 
                 audio.SoundVolumeAll("Default", 0.25f);
-                var engine = GameHarness.Get<AudioEngine>(audio, "engine");
-                Assert.Equal(0.25f, GameHarness.Get<float[]>(engine.GetCategory("Default"), "_volume")[0]);
+                Assert.Equal(0.25f, GameHarness.DefaultCategoryVolume());
             }
         }
 

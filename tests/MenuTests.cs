@@ -12,6 +12,7 @@ namespace Tests
 {
     public class MenuTests
     {
+
         [Fact]
         public void TitleAKeyOpensMainMenuAndChoosesStorageDevice()
         {
@@ -130,8 +131,10 @@ namespace Tests
                 h.Press(Keys.A);
                 Assert.False(Game.soundOn);
                 Assert.Equal("Sound FX: Off", options.menuEntries[0].EntryText);
+                Assert.Equal(0f, GameHarness.DefaultCategoryVolume());
                 h.Press(Keys.A);
                 Assert.True(Game.soundOn);
+                Assert.Equal(1f, GameHarness.DefaultCategoryVolume());
 
                 h.Press(Keys.Right);
                 h.Press(Keys.A);

@@ -18,7 +18,11 @@ namespace Tests
                 Assert.Equal(Screen.ScreenState.Active, h.Screen("Company").CurrentScreenState);
                 Assert.Equal(MediaState.Playing, h.Screen<Backyard_Battles.CompanyScreen>("Company").player.State);
 
-                h.Seconds(3);
+                // The clip plays for its length in real time.
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                while (clock.Elapsed.TotalSeconds < 5 && !h.Running().Contains("Title"))
+                    h.Frames(1);
+                h.Seconds(1.1);
                 Assert.Equal(new[] { "Title" }, h.Running());
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);
                 Assert.True(GameManager.audio.IsSongActive);

@@ -41,6 +41,9 @@ namespace Backyard_Battles
 
         bool levelMade = false;
 
+        // The layer depths drawn here (-10 to 100) lie outside 0..1, which depth clipping would drop.
+        readonly RasterizerState noDepthClip = new RasterizerState { CullMode = CullMode.None, DepthClipEnable = false };
+
         public MainGameScreen(ScreenManager screenManager)
         {
             cam = new Camera2D(1.0f, new Vector2(4360.0f, 0.0f), 0.0f);
@@ -657,9 +660,7 @@ namespace Backyard_Battles
 
         public override void Draw(SpriteBatch spriteBatch, XNALibrary.PrimitiveBatch primBatch)
         {
-            // The layer depths used here (-10 to 100) lie outside 0..1, which depth clipping would drop.
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null,
-                new RasterizerState { CullMode = CullMode.None, DepthClipEnable = false }, null, cam.Transform);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, noDepthClip, null, cam.Transform);
 
             for (int i = 0; i < 10; i++)
             {
