@@ -249,6 +249,10 @@ namespace Tests
                 GameManager.data.unlockedLevel = 1;
                 h.Show("Company", "ChooseLevel");
                 var levels = h.Screen<ChooseLevelScreen>("ChooseLevel");
+                var pixels = h.Render(() => levels.Draw(GameManager.spriteBatch, GameManager.primitiveBatch));
+                var crossedOut = new Color(200, 30, 30);
+                Assert.NotEqual(crossedOut, pixels[464 * 1280 + 299]);
+                Assert.Equal(crossedOut, pixels[464 * 1280 + 411]);
 
                 h.Press(Keys.Right);
                 Assert.Equal(1, levels.selectedEntry);

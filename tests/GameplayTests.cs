@@ -286,7 +286,12 @@ namespace Tests
                 var g = h.StartTrialLevel();
                 h.Frames(5);
                 foreach (var fountain in g.obstacles.OfType<Fountain>())
+                {
                     Assert.True(Particles(GameHarness.Get<ParticleEffect>(fountain, "effect")) > 0);
+                    // Its water sounds from where it stands.
+                    var cue = GameHarness.Get<SoundCue>(fountain, "cue");
+                    Assert.Equal(new Vector3(fountain.position, fountain.image.Depth), cue.Position);
+                }
             }
         }
 
