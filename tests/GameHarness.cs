@@ -140,6 +140,14 @@ namespace Tests
         }
 
         /// <summary>
+        /// Whether the game was told to exit.
+        /// </summary>
+        public bool Exiting()
+        {
+            return Get<bool>(Game, "_shouldExit") || Get<int>(platform, "_isExiting") > 0;
+        }
+
+        /// <summary>
         /// From the trial screen, Continue starts the trial level.
         /// </summary>
         public Backyard_Battles.MainGameScreen StartTrialLevel()

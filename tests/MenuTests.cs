@@ -14,7 +14,7 @@ namespace Tests
     {
 
         [Fact]
-        public void TitleAKeyOpensMainMenuAndChoosesStorageDevice()
+        public void TitleAKeyOpensMainMenuAndChoosesStorageDeviceAndEscapeQuits()
         {
             using (var h = new GameHarness())
             {
@@ -26,6 +26,10 @@ namespace Tests
 
                 Assert.Equal(new[] { "MainMenu" }, h.Running());
                 Assert.True(GameManager.devices.HasSelectedStorageDevice());
+
+                h.Show("MainMenu", "Title");
+                h.Press(Keys.Escape);
+                Assert.True(h.Exiting());
             }
         }
 
@@ -40,18 +44,7 @@ namespace Tests
 
                 h.Show("MainMenu", "Title");
                 h.PressPad(VirtualPad.Back);
-                Assert.True(GameHarness.Get<bool>(h.Game, "_shouldExit") || GameHarness.Get<int>(GameHarness.Get<object>(h.Game, "Platform"), "_isExiting") > 0);
-            }
-        }
-
-        [Fact]
-        public void TitleEscapeQuits()
-        {
-            using (var h = new GameHarness())
-            {
-                h.Show("Company", "Title");
-                h.Press(Keys.Escape);
-                Assert.True(GameHarness.Get<bool>(h.Game, "_shouldExit") || GameHarness.Get<int>(GameHarness.Get<object>(h.Game, "Platform"), "_isExiting") > 0);
+                Assert.True(h.Exiting());
             }
         }
 
