@@ -187,6 +187,32 @@ namespace Tests
         }
 
         [Fact]
+        public void BeeKilledDuringItsAttackDoesNotStingThePlayer()
+        {
+            using (var h = new GameHarness())
+            {
+                var g = h.StartTrialLevel();
+                var player = g.mainPlayer;
+                g.beeSpawn.Spawn();
+                var bee = g.bees.Last();
+                GameHarness.Set(bee, "timeLeft", TimeSpan.Zero);
+                GameHarness.Set(bee, "position", player.position + new Vector2(200, 0));
+                bee.depth = player.depth;
+                h.Frames(1);
+                Assert.Equal(Bee.Activities.attacking, bee.currentlyDoing);
+                float health = GameHarness.Get<float>(player, "health");
+
+                // No heart, which would heal the player back.
+                GameHarness.Set(bee, "heartDropped", true);
+                GameHarness.Set(bee, "position", player.position);
+                for (int i = 0; i < 5; i++)
+                    bee.TakeHit();
+                h.Frames(10);
+                Assert.Equal(health, GameHarness.Get<float>(player, "health"));
+            }
+        }
+
+        [Fact]
         public void AnEnemyThatReachesThePlayerHurtsItAndDeathShowsTheDeathScreen()
         {
             using (var h = new GameHarness())

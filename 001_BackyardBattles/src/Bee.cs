@@ -130,7 +130,7 @@ namespace Backyard_Battles
                 if (myCue != null)
                     GameManager.audio.Apply3D(myCue, new Vector3(AbsolutePosition(), image.Depth));
             }
-            if (timeLeft <= TimeSpan.Zero)
+            if (timeLeft <= TimeSpan.Zero && currentlyDoing != Activities.dying)
             {
                 currentlyDoing = Activities.attacking;
             }
