@@ -41,9 +41,6 @@ namespace Backyard_Battles
 
         bool levelMade = false;
 
-        // The layer depths drawn here (-10 to 100) lie outside 0..1, which depth clipping would drop.
-        readonly RasterizerState noDepthClip = new RasterizerState { CullMode = CullMode.None, DepthClipEnable = false };
-
         public MainGameScreen(ScreenManager screenManager)
         {
             cam = new Camera2D(1.0f, new Vector2(4360.0f, 0.0f), 0.0f);
@@ -660,7 +657,7 @@ namespace Backyard_Battles
 
         public override void Draw(SpriteBatch spriteBatch, XNALibrary.PrimitiveBatch primBatch)
         {
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, noDepthClip, null, cam.Transform);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, cam.Transform);
 
             for (int i = 0; i < 10; i++)
             {

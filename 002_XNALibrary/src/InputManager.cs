@@ -58,7 +58,7 @@ namespace XNALibrary
 
                 for (int stick = 0; stick < 2; stick++)
                 {
-                    Vector2 position = StickPosition((PlayerIndex)player, stick == 1);
+                    Vector2 position = ThumbStickPosition((PlayerIndex)player, stick == 1);
                     UpdateTimedStick(player, stick, StickDirection.Up, position.Y < -StickThreshold, gameTime.ElapsedGameTime);
                     UpdateTimedStick(player, stick, StickDirection.Down, position.Y > StickThreshold, gameTime.ElapsedGameTime);
                     UpdateTimedStick(player, stick, StickDirection.Left, position.X < -StickThreshold, gameTime.ElapsedGameTime);
@@ -136,24 +136,19 @@ namespace XNALibrary
         /// </summary>
         public Vector2 ThumbStickPosition(PlayerIndex player, bool rightStick)
         {
-            return StickPosition(player, rightStick);
+            GamePadThumbSticks sticks = gamePads[(int)player].ThumbSticks;
+            Vector2 stick = rightStick ? sticks.Right : sticks.Left;
+            return new Vector2(stick.X, -stick.Y);
         }
 
         public float ThumbStickPositionX(PlayerIndex player, bool rightStick)
         {
-            return StickPosition(player, rightStick).X;
+            return ThumbStickPosition(player, rightStick).X;
         }
 
         public float ThumbStickPositionY(PlayerIndex player, bool rightStick)
         {
-            return StickPosition(player, rightStick).Y;
-        }
-
-        Vector2 StickPosition(PlayerIndex player, bool rightStick)
-        {
-            GamePadThumbSticks sticks = gamePads[(int)player].ThumbSticks;
-            Vector2 stick = rightStick ? sticks.Right : sticks.Left;
-            return new Vector2(stick.X, -stick.Y);
+            return ThumbStickPosition(player, rightStick).Y;
         }
 
         public bool ThumbStickTimedUp(PlayerIndex player, bool rightStick)

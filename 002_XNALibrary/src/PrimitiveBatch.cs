@@ -16,7 +16,6 @@ namespace XNALibrary
         BasicEffect effect;
         PrimitiveType primitiveType;
         List<VertexPositionColor> vertices = new List<VertexPositionColor>();
-        bool hasBegun;
 
         public PrimitiveBatch(GraphicsDevice graphicsDevice)
         {
@@ -27,29 +26,17 @@ namespace XNALibrary
 
         public void Begin(PrimitiveType primitiveType)
         {
-            if (hasBegun)
-                throw new InvalidOperationException("End must be called before Begin can be called again.");
-
             this.primitiveType = primitiveType;
             vertices.Clear();
-            hasBegun = true;
         }
 
         public void AddVertex(Vector2 vertex, Color color)
         {
-            if (!hasBegun)
-                throw new InvalidOperationException("Begin must be called before AddVertex can be called.");
-
             vertices.Add(new VertexPositionColor(new Vector3(vertex, 0), color));
         }
 
         public void End()
         {
-            if (!hasBegun)
-                throw new InvalidOperationException("Begin must be called before End can be called.");
-
-            hasBegun = false;
-
             int count = PrimitiveCount();
             if (count == 0)
                 return;
