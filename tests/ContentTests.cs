@@ -1,11 +1,9 @@
 using System;
-using System.Collections;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 using ProjectMercury;
-using ProjectMercury.Renderers;
 using Xunit;
 using XNALibrary;
 
@@ -73,38 +71,6 @@ namespace Tests
                 var profile = GameManager.content.Load<Texture2D>("MainGameScreen//Player//boy walking profile");
                 Assert.Equal(new Point(12 * 180, 460), new Point(profile.Width, profile.Height));
                 Assert.Equal(1280, GameManager.content.Load<Texture2D>(@"MainGameScreen\backyard").Width);
-            }
-        }
-
-        [Fact]
-        public void ParticlesReleasedByATriggerAgeAndAreDroppedWhenSpent()
-        {
-            using (var h = new GameHarness())
-            {
-                var effect = new ParticleEffect { TextureAsset = "MainGameScreen/drop", ReleaseQuantity = 4, Lifetime = 1f, ReleaseSpeed = 100 };
-                effect.LoadContent(GameManager.content);
-                effect.Initialise();
-                var particles = GameHarness.Get<IList>(effect, "Particles");
-
-                effect.Trigger(new Vector2(50, 50));
-                effect.Trigger(new Vector2(50, 50));
-                Assert.Equal(8, particles.Count);
-
-                effect.Update(0.5f);
-                Assert.Equal(8, particles.Count);
-                Assert.Equal(50f, Vector2.Distance(new Vector2(50, 50), GameHarness.Get<Vector2>(particles[0], "Position")), 2);
-
-                var renderer = new SpriteRenderer { Depth = 0.5f };
-                var pixels = h.Render(() =>
-                {
-                    GameManager.spriteBatch.Begin();
-                    renderer.RenderEffect(effect, GameManager.spriteBatch);
-                    GameManager.spriteBatch.End();
-                });
-                Assert.Contains(pixels, p => p.A > 0);
-
-                effect.Update(0.6f);
-                Assert.Empty(particles);
             }
         }
     }

@@ -38,6 +38,7 @@ namespace Tests
                 h.Press(Keys.A);
                 Assert.False(Game.soundOn);
                 Assert.Equal("Sound FX: Off", pause.menuEntries[0].EntryText);
+                Assert.Equal(0f, GameHarness.DefaultCategoryVolume());
                 h.Press(Keys.Left);
                 h.Press(Keys.A);
                 Assert.Equal(PauseScreen.SubScreenStates.main, pause.currState);

@@ -60,6 +60,9 @@ namespace Tests
                 player.position = new Vector2(650, 360);
                 h.Press(Keys.Left, 20);
                 Assert.Equal(640, player.position.X);
+                player.position = new Vector2(12148, 360);
+                h.Press(Keys.Right, 20);
+                Assert.Equal(12158, player.position.X);
 
                 // The fountain at x 1500 stands in the way at this height, and not higher up.
                 player.position = new Vector2(1420, 300);

@@ -49,7 +49,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MainMenuChoosesWithLeftRightOpensWithEnterAndEscapesToTitle()
+        public void MainMenuChoosesWithLeftRightOpensWithEnterAndEscapesToTitleAndCreditsGoBack()
         {
             using (var h = new GameHarness())
             {
@@ -66,7 +66,14 @@ namespace Tests
                 h.Seconds(1.1);
                 Assert.Equal(new[] { "Credits" }, h.Running());
 
-                h.Show("Credits", "MainMenu");
+                h.Press(Keys.Escape);
+                h.Seconds(1.1);
+                Assert.Equal(new[] { "MainMenu" }, h.Running());
+                h.Show("MainMenu", "Credits");
+                h.PressPad(VirtualPad.B);
+                h.Seconds(1.1);
+                Assert.Equal(new[] { "MainMenu" }, h.Running());
+
                 h.Press(Keys.Escape);
                 h.Seconds(1.1);
                 Assert.Equal(new[] { "Title" }, h.Running());
