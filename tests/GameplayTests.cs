@@ -159,6 +159,22 @@ namespace Tests
                 Assert.Equal(Ant.Activities.dead, ant.currentlyDoing);
                 h.Seconds(3.2);
                 Assert.DoesNotContain(ant, g.ants);
+
+                // A grasshopper far nearer the back of the yard than the player is not hit, though the
+                // water passes over it on screen.
+                g.hopperSpawn1.Spawn();
+                var hopper = g.hoppers.Last();
+                GameHarness.Set(hopper, "timeLeft", TimeSpan.FromSeconds(100));
+                h.Pad.Axis(VirtualPad.RightTrigger, 1);
+                h.Frames(2);
+                h.Pad.Axis(VirtualPad.RightTrigger, -1);
+                for (int i = 0; i < 60 && bullets.Count > 0; i++)
+                {
+                    var water = (Projectile)bullets[0];
+                    GameHarness.Set(hopper, "position", water.position - new Vector2(0, water.position.Y < 380 ? 80 : -500));
+                    h.Frames(1);
+                }
+                Assert.Equal(5f, GameHarness.Get<float>(hopper, "health"));
             }
         }
 
@@ -299,10 +315,15 @@ namespace Tests
                 var g = h.StartTrialLevel();
                 foreach (var area in new[] { g.beeSpawn, g.antSpawn, g.antSpawn2, g.hopperSpawn1, g.hopperSpawn2, g.hopperSpawn3, g.hopperSpawn4, g.hopperSpawn5 })
                     area.spawnCount = 0;
+                // The second ant area is spent last: until then no enemy is left, but it still runs.
+                GameHarness.Set(g.antSpawn2, "timeLeft", TimeSpan.FromSeconds(5));
                 h.Seconds(1.5);
                 Assert.Equal(new[] { "MainGame" }, h.Running());
 
                 h.Seconds(0.7);
+                Assert.Equal(new[] { "MainGame" }, h.Running());
+                GameHarness.Set(g.antSpawn2, "timeLeft", TimeSpan.Zero);
+                h.Frames(3);
                 Assert.Equal(new[] { "LevelWon" }, h.Running());
             }
         }

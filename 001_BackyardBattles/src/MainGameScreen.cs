@@ -363,13 +363,13 @@ namespace Backyard_Battles
 
                         hopperSpawn1 = new SpawnArea(new Vector2(2560, 374), SpawnArea.SpawnMode.Single, 4, 1);
                         hopperSpawn1.Enable();
-                        hopperSpawn2 = new SpawnArea(new Vector2(2560, 374), SpawnArea.SpawnMode.Single, 4, 1);
+                        hopperSpawn2 = new SpawnArea(new Vector2(4960, 492), SpawnArea.SpawnMode.Single, 4, 1);
                         hopperSpawn2.Enable();
-                        hopperSpawn3 = new SpawnArea(new Vector2(2560, 374), SpawnArea.SpawnMode.Single, 4, 1);
+                        hopperSpawn3 = new SpawnArea(new Vector2(5870, 601), SpawnArea.SpawnMode.Single, 4, 1);
                         hopperSpawn3.Enable();
-                        hopperSpawn4 = new SpawnArea(new Vector2(2560, 374), SpawnArea.SpawnMode.Single, 4, 1);
+                        hopperSpawn4 = new SpawnArea(new Vector2(7810, 492), SpawnArea.SpawnMode.Single, 4, 1);
                         hopperSpawn4.Enable();
-                        hopperSpawn5 = new SpawnArea(new Vector2(2560, 374), SpawnArea.SpawnMode.Single, 4, 1);
+                        hopperSpawn5 = new SpawnArea(new Vector2(9810, 374), SpawnArea.SpawnMode.Single, 4, 1);
                         hopperSpawn5.Enable();
                         beeSpawn = new SpawnArea(new Vector2(3495, 217), SpawnArea.SpawnMode.Single, 10, 2);
                         beeSpawn.Enable();
@@ -422,7 +422,8 @@ namespace Backyard_Battles
 
         public void CheckLevelWon()
         {
-            if (!beeSpawn.CheckEnabled() && !antSpawn.CheckEnabled() && !hopperSpawn1.CheckEnabled() && !hopperSpawn2.CheckEnabled() && !hopperSpawn3.CheckEnabled()
+            if (!beeSpawn.CheckEnabled() && !antSpawn.CheckEnabled() && !antSpawn2.CheckEnabled() && !hopperSpawn1.CheckEnabled() && !hopperSpawn2.CheckEnabled() && !hopperSpawn3.CheckEnabled()
+                && !hopperSpawn4.CheckEnabled() && !hopperSpawn5.CheckEnabled()
                 && bees.Count == 0 && ants.Count == 0 && hoppers.Count == 0)
             {
                 GameManager.screens.SwapScreen("MainGame", "LevelWon");
@@ -501,6 +502,7 @@ namespace Backyard_Battles
                 if (!ants[i].isActive)
                 {
                     ants.Remove(ants[i]);
+                    i--;
                 }
             }
             for (int i = 0; i < bees.Count; i++)
@@ -509,6 +511,7 @@ namespace Backyard_Battles
                 if (!bees[i].isActive)
                 {
                     bees.Remove(bees[i]);
+                    i--;
                 }
             }
             for (int i = 0; i < hearts.Count; i++)
@@ -519,6 +522,7 @@ namespace Backyard_Battles
                 if (hearts[i].isUsed)
                 {
                     hearts.Remove(hearts[i]);
+                    i--;
                 }
             }
             for (int i = 0; i < hoppers.Count; i++)
@@ -527,6 +531,7 @@ namespace Backyard_Battles
                 if (!hoppers[i].isActive)
                 {
                     hoppers.Remove(hoppers[i]);
+                    i--;
                 }
             }
             for (int i = 0; i < obstacles.Count; i++)

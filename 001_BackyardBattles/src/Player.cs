@@ -280,6 +280,7 @@ namespace Backyard_Battles
 
 
                             waterBullets.Remove(waterBullets[n]);
+                            n--;
                         }
                     }
                     catch { }
@@ -292,7 +293,7 @@ namespace Backyard_Battles
                 {
                     try
                     {
-                        if ((grassHoppers[i].AbsolutePosition() - waterBullets[n].position).Length() < 20 && (grassHoppers[i].depth - depth) < 2)
+                        if ((grassHoppers[i].AbsolutePosition() - waterBullets[n].position).Length() < 20 && Math.Abs(grassHoppers[i].depth - depth) < 2)
                         {
                             grassHoppers[i].TakeHit();
 
@@ -307,6 +308,7 @@ namespace Backyard_Battles
                             splash.Trigger(grassHoppers[i].AbsolutePosition());
 
                             waterBullets.Remove(waterBullets[n]);
+                            n--;
                         }
                     }
                     catch { }
@@ -334,6 +336,7 @@ namespace Backyard_Battles
                             splash.Trigger(bees[i].AbsolutePosition());
 
                             waterBullets.Remove(waterBullets[n]);
+                            n--;
                         }
                     }
                     catch { }
@@ -354,6 +357,7 @@ namespace Backyard_Battles
                     splat.Trigger(waterBullets[n].position);
 
                     waterBullets.Remove(waterBullets[n]);
+                    n--;
                 }
             }
         }
