@@ -223,7 +223,7 @@ namespace Tests
                     end.ManageDiscussion(TimeSpan.FromSeconds(7.1));
                     Assert.Equal(talk, end.discussPos);
                 }
-                end.ManageDiscussion(TimeSpan.FromSeconds(3.1));
+                end.ManageDiscussion(TimeSpan.FromSeconds(7.1));
                 h.Seconds(1.1);
                 Assert.Equal(new[] { "Credits" }, h.Running());
             }

@@ -104,7 +104,7 @@ namespace Backyard_Battles
         {
             Vector2 playerPos = myEnemy.position + new Vector2(0, 120);
 
-            if (Math.Abs(position.Length() - playerPos.Length()) > 100)
+            if ((position - playerPos).Length() > 100)
             {
                 currentlyDoing = Activities.attacking;
             }

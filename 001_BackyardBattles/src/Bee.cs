@@ -179,7 +179,7 @@ namespace Backyard_Battles
                 }
 
             }
-            wanderPos = Movement.MoveTarget(wanderPos, wayPoint, (float)rand.Next(3, 4));
+            wanderPos = Movement.MoveTarget(wanderPos, wayPoint, (float)rand.Next(3, 5));
             if (wanderPos.X - wayPoint.X <= 0)
             {
                 image.Effect = SpriteEffects.FlipHorizontally;
@@ -194,7 +194,7 @@ namespace Backyard_Battles
         {
             if ((position - myEnemy.position).Length() <= attackDistance)
             {
-                position = Movement.MoveTarget(position, myEnemy.position, (float)rand.Next(3, 4));
+                position = Movement.MoveTarget(position, myEnemy.position, (float)rand.Next(3, 5));
 
                 if (depth < myEnemy.depth)
                 {
@@ -213,7 +213,7 @@ namespace Backyard_Battles
                     image.Effect = SpriteEffects.None;
                 }
 
-                if (Movement.IsAtTarget(position, myEnemy.position, 3) && (depth - myEnemy.depth < 0.2f))
+                if (Movement.IsAtTarget(position, myEnemy.position, 3) && Math.Abs(depth - myEnemy.depth) < 0.2f)
                 {
                     timeBetweenAttack = TimeSpan.FromSeconds(rand.Next(10, 30));
                     timeLeft = timeBetweenAttack;

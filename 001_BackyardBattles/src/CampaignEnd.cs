@@ -123,7 +123,7 @@ namespace Backyard_Battles
                 discussPos = DicussionTimeline.child1;
                 timePassed = TimeSpan.Zero;
             }
-            if (timePassed >= momTalks && discussPos == DicussionTimeline.child1)
+            if (timePassed >= childTalks1 && discussPos == DicussionTimeline.child1)
             {
                 discussPos = DicussionTimeline.child2;
                 timePassed = TimeSpan.Zero;
@@ -143,7 +143,7 @@ namespace Backyard_Battles
                 discussPos = DicussionTimeline.mom1;
                 timePassed = TimeSpan.Zero;
             }
-            if (timePassed >= childTalks3 && discussPos == DicussionTimeline.mom1)
+            if (timePassed >= momTalks && discussPos == DicussionTimeline.mom1)
             {
                 discussPos = DicussionTimeline.end;
                 timePassed = TimeSpan.Zero;

@@ -110,7 +110,7 @@ namespace Backyard_Battles
             }
 
             if (selectedEntry < 0)
-                selectedEntry = menuEntries.Count - 1;
+                selectedEntry = GameManager.data.unlockedLevel;
 
             if (selectedEntry > GameManager.data.unlockedLevel)
                 selectedEntry = 0;

@@ -47,7 +47,7 @@ namespace Backyard_Battles
         {
             bulletImage.Rotation = Movement.FaceTarget(position, position + velocity) - (float)Math.PI / 2;
 
-            bulletImage.Draw(batch, position, Color.White);
+            bulletImage.Draw(batch, position, color);
         }
     }
 }

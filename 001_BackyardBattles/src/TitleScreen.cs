@@ -84,7 +84,7 @@ namespace Backyard_Battles
 
                 }
 
-                if (GameManager.input.keyPressed(Keys.A))
+                if (i == 0 && GameManager.input.keyPressed(Keys.A))
                 {
                     GameManager.player.Index = (PlayerIndex)0;
 
@@ -100,7 +100,7 @@ namespace Backyard_Battles
                     ScreenManager.Game.Exit();
                 }
 
-                if (GameManager.input.keyPressed(Keys.Escape))
+                if (i == 0 && GameManager.input.keyPressed(Keys.Escape))
                 {
                     ScreenManager.Game.Exit();
                 }
