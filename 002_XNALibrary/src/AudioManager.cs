@@ -179,14 +179,16 @@ namespace XNALibrary
         }
 
         /// <summary>
-        /// Calls Dispose on the sound bank, the wave bank and the engine, in that order. All three
-        /// must exist, so XACTProjectName must have run first.
+        /// Calls Dispose on the sound bank, the wave bank, the engine and the content manager that
+        /// holds the songs, in that order. The first three must exist, so XACTProjectName must have
+        /// run first.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             soundBank.Dispose();
             waveBank.Dispose();
             engine.Dispose();
+            content.Dispose();
             base.Dispose(disposing); 
         }
 
@@ -223,18 +225,17 @@ namespace XNALibrary
         /// </summary>
         public void PlaySong(string songName, bool loop)
         {
-            // If no song has been played yet, the song is looked up and started at once with
-            // whatever MediaPlayer.IsRepeating already holds, and a missing name throws
+            // If no song has been played yet, the song is looked up, and a missing name throws
             // KeyNotFoundException here. The next check then compares the stored song's Name with
             // songName.
             if (currentSong == null)
             {
                 currentSong = songs[songName];
-                MediaPlayer.Play(currentSong);
             }
-            // A different song was asked for. The current one is stopped, the new one is looked
-            // up, the pause flag is cleared, the loop flag is applied and playback starts.
-            if (currentSong.Name != songName)
+            // A different song was asked for, or the music is stopped (never started, stopped, or
+            // ended without looping). The current one is stopped, the new one is looked up, the
+            // pause flag is cleared, the loop flag is applied and playback starts.
+            if (currentSong.Name != songName || MediaPlayer.State == MediaState.Stopped)
             {
 
                 if (currentSong != null)

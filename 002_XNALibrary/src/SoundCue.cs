@@ -102,8 +102,8 @@ namespace XNALibrary
         public void LoadSound(SoundBank bank)
         {
             // The bank returns a new Cue on each call, and a cue can be played only once, so
-            // replaying means calling LoadSound again. The cue being replaced is not disposed
-            // here.
+            // replaying means calling LoadSound again. The cue being replaced is disposed first.
+            if (myCue != null) myCue.Dispose();
             myCue = bank.GetCue(soundName);
         }
 
@@ -115,6 +115,7 @@ namespace XNALibrary
         public void LoadSound(SoundBank bank, string soundName)
         {
             this.soundName = soundName;
+            if (myCue != null) myCue.Dispose();
             myCue = bank.GetCue(soundName);
         }
 
@@ -228,8 +229,8 @@ namespace XNALibrary
         /// </summary>
         public void Dispose()
         {
-            // Throws NullReferenceException if LoadSound never ran. Only the current cue is
-            // disposed; cues already replaced by LoadSound are not touched.
+            // Throws NullReferenceException if LoadSound never ran. Only the current cue is left to
+            // dispose; LoadSound disposed the cues it replaced.
             myCue.Dispose();
         }
 
