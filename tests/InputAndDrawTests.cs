@@ -113,6 +113,17 @@ namespace Tests
                 Assert.Equal(1f / 15, camera.Position.X, 4);
                 h.Release(Keys.Right);
 
+                // The left stick moves as the keys do: pushed right and up, right and forward.
+                h.Pad.Axis(VirtualPad.LeftX, 1);
+                h.Pad.Axis(VirtualPad.LeftY, -1);
+                h.Frames(2);
+                Vector3 start = camera.Position;
+                camera.HandleInput(GameManager.input);
+                h.Pad.Axis(VirtualPad.LeftX, 0);
+                h.Pad.Axis(VirtualPad.LeftY, 0);
+                Assert.True(camera.Position.X > start.X);
+                Assert.True(camera.Position.Z < start.Z);
+
                 // Turning right with the right stick: the next step forward heads to the right too.
                 h.Pad.Axis(VirtualPad.RightX, 1);
                 h.Frames(2);

@@ -21,6 +21,8 @@ namespace Tests
             public CountingScreen(ScreenState state, bool popup = false) { currentScreenState = state; IsPopup = popup; }
             public override void LoadContent() { Loads++; }
             public override void Update(GameTime gameTime) { Updates++; base.Update(gameTime); }
+            public static List<Screen> Drawn = new List<Screen>();
+            public override void Draw(SpriteBatch spriteBatch, PrimitiveBatch primBatch) { Drawn.Add(this); }
         }
 
         static GameTime Elapsed(double seconds)
@@ -82,6 +84,16 @@ namespace Tests
                 Assert.Equal(1, replacement.Loads);
                 Assert.Throws<KeyNotFoundException>(() => screens.SwapScreen("second", "missing"));
                 Assert.Throws<ArgumentException>(() => screens.AddScreen("first", new CountingScreen(Screen.ScreenState.Hidden)));
+
+                // A TopMost screen is drawn over the others, wherever it was added.
+                var manager = new ScreenManager(h.Game);
+                var top = new CountingScreen(Screen.ScreenState.Startup) { TopMost = true };
+                var under = new CountingScreen(Screen.ScreenState.Startup);
+                manager.AddScreen("top", top);
+                manager.AddScreen("under", under);
+                CountingScreen.Drawn.Clear();
+                manager.Draw(null, null);
+                Assert.Equal(new Screen[] { under, top }, CountingScreen.Drawn);
             }
         }
 
@@ -137,6 +149,11 @@ namespace Tests
                 still.Scale = new Vector2(2);
                 still.Position = new Vector2(100, 100);
                 Assert.Equal(new Rectangle(68, 68, 64, 64), still.SpriteRect);
+                // Updating a still sprite keeps its whole texture, and no animation keeps its tint.
+                still.Update(Elapsed(0.5));
+                Assert.Equal(new Rectangle(68, 68, 64, 64), still.SpriteRect);
+                still.PlayAnimation("none");
+                Assert.Equal(Color.White, still.Tint);
 
                 // 12 frames of 200 at 4 frames a second.
                 var sun = new Sprite(@"MainGameScreen\sun", 1, 12, 200, 200, 12, 4);
@@ -166,6 +183,10 @@ namespace Tests
                 sun.Stop();
                 sun.Update(Elapsed(1));
                 Assert.Equal(Sprite.state.Stopped, sun.SpriteState);
+                // A stopped sprite animates again when an animation is played.
+                sun.PlayAnimation("glow", -1);
+                sun.Update(Elapsed(0.5));
+                Assert.Equal(6, (int)sun.CurrFrame);
             }
         }
 
@@ -186,6 +207,13 @@ namespace Tests
                     (b => sprite.Draw(b, 10, 20, 50, 60, Color.Red), new Rectangle(10, 20, 50, 60)),
                     (b => sprite.Draw(b, new Rectangle(500, 400, 8, 9), Color.Red), new Rectangle(500, 400, 8, 9)),
                 };
+                // A sheet of two frames, the first opaque and the second clear: the rectangle
+                // overloads draw only the current frame.
+                var sheet = new Sprite(1, 2, 1, 1, 2, 0);
+                sheet.texture = new Texture2D(h.Game.GraphicsDevice, 2, 1);
+                sheet.texture.SetData(new[] { Color.White, Color.Transparent });
+                cases.Add((b => sheet.Draw(b, 10, 20, 50, 60, Color.Red), new Rectangle(10, 20, 50, 60)));
+                cases.Add((b => sheet.Draw(b, new Rectangle(500, 400, 8, 9), Color.Red), new Rectangle(500, 400, 8, 9)));
                 foreach (var c in cases)
                 {
                     var pixels = h.Render(() =>
@@ -237,6 +265,8 @@ namespace Tests
                     Assert.True(turned.Height > turned.Width, justification.ToString());
                     turned = Draw(() => text.Draw("Backyard", new Vector2(640, 360), Color.White, MathHelper.PiOver2, justification));
                     Assert.True(turned.Height > turned.Width, justification.ToString());
+                    turned = Draw(() => text.Draw("Backyard", new Vector2(640, 360), Vector2.One, Color.White, MathHelper.PiOver2, justification));
+                    Assert.True(turned.Height > turned.Width, justification.ToString());
                 }
                 text.CurrentJustification = Text.Justification.Center;
             }
@@ -250,6 +280,16 @@ namespace Tests
                 var audio = GameManager.audio;
                 Assert.Throws<InvalidOperationException>(() => audio.LoadSong("Music", "Misc//Killing Time"));
                 Assert.Throws<ArgumentException>(() => audio.FadeSong(0, TimeSpan.Zero));
+
+                // A song loaded under its own name loops from its first play, and plays again
+                // after a stop.
+                audio.LoadSong("Killing Time", "Misc//Killing Time");
+                MediaPlayer.IsRepeating = false;
+                audio.PlaySong("Killing Time");
+                Assert.True(MediaPlayer.IsRepeating);
+                audio.StopSong();
+                audio.PlaySong("Killing Time");
+                Assert.True(audio.IsSongActive);
 
                 audio.PlaySong("Music");
                 Assert.True(audio.IsSongActive);
@@ -356,6 +396,9 @@ namespace Tests
             // Both moving: the second comes toward the first, so they meet sooner.
             Vector2 meet = Collision.PolygonGoToCollision(mover, Box(200, 120, 250, 180), new Vector2(100, 0), new Vector2(-100, 0), 0);
             Assert.InRange(meet.X, 73, 75);
+            // Nothing in the way within the one step: no collision to go to.
+            Assert.Equal(Vector2.Zero, Collision.PolygonGoToCollision(still, mover, new Vector2(20, 0), 1));
+            Assert.Equal(Vector2.Zero, Collision.PolygonGoToCollision(mover, Box(200, 120, 250, 180), new Vector2(10, 0), new Vector2(-10, 0), 0));
         }
 
         [Fact]
@@ -377,6 +420,7 @@ namespace Tests
         {
             var box = Box(0, 0, 10, 10);
             Assert.Equal(new Vector2(5, 5), box.Center);
+            Assert.Equal(new Vector2(5, 5), new Polygon2D(new Vector2(0, 0), new Vector2(10, 10)).Center);
             box.Position = new Vector2(100, 0);
             box.Scale = new Vector2(2);
             box.Update(new GameTime());
@@ -548,6 +592,11 @@ namespace Tests
                 Assert.Equal(0, pixels[360 * 1280 + 640].A);
 
                 Assert.Equal(new Vector3(1, 2.5f, -3), XNAXML.ReadFloat3("1 2.5 -3"));
+                // The same, where the decimal separator is a comma.
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try { Assert.Equal(new Vector3(1, 2.5f, -3), XNAXML.ReadFloat3("1 2.5 -3")); }
+                finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
                 var image = new Sprite("Water002");
                 image.LoadContent(GameManager.content);

@@ -171,14 +171,14 @@ namespace XNALibrary
             Polygon2D checkCollisionPoly = new Polygon2D(movingPoly.Points.ToArray());
             Polygon2D stationaryPoly2 = new Polygon2D(stationaryPoly.Points.ToArray());
             Vector2 segment = velocity / 100;
-            for (int i = 0; i < 1000; i++)
+            for (int i = 0; i <= 100; i++)
             {
                 checkCollisionPoly.Position = segment * i;
                 checkCollisionPoly.MovePoints();
                 if (Collision.PolygonCollision(stationaryPoly2, checkCollisionPoly))
                 {
                     Vector2 vel = velocity;
-                    vel.Normalize();
+                    if (vel != Vector2.Zero) vel.Normalize();
                     Vector2 returnVel = segment * (i - 1);
                     Vector2 fixedVel = returnVel - vel * collisionPadding;
                     return fixedVel;
@@ -192,7 +192,7 @@ namespace XNALibrary
             Polygon2D checkCollisionPoly = new Polygon2D(movingPoly.Points.ToArray());
             Polygon2D checkCollisionPoly2 = new Polygon2D(movingPoly2.Points.ToArray());
             Vector2 segment = velocity / 100;
-            for (int i = 0; i < 1000; i++)
+            for (int i = 0; i <= 100; i++)
             {
                 checkCollisionPoly.Position = segment * i;
                 checkCollisionPoly.MovePoints();
@@ -201,7 +201,7 @@ namespace XNALibrary
                 if (Collision.PolygonCollision(checkCollisionPoly2, checkCollisionPoly))
                 {
                     Vector2 vel = velocity;
-                    vel.Normalize();
+                    if (vel != Vector2.Zero) vel.Normalize();
                     Vector2 returnVel = segment * (i - 1);
                     Vector2 fixedVel = returnVel - vel * collisionPadding;
                     return fixedVel;

@@ -97,27 +97,28 @@ namespace XNALibrary
         public void Draw(SpriteBatch sprBatch, PrimitiveBatch priBatch)
         {
             // The copy keeps the starting order, so index i in the copy still names the screen
-            // that was at i before any remove and re-add in this loop.
+            // that was at i before any remove and re-add in this loop; the loop reads the copy.
             Dictionary<String, Screen> screensTemp = new Dictionary<String, Screen>(screens);
 
            for (int i = 0; i < screens.Count; i++)
             {
-                if (screens.Values.ElementAt(i).CurrentScreenState != Screen.ScreenState.Hidden &&
-                    screens.Values.ElementAt(i).CurrentScreenState != Screen.ScreenState.CoveredBy)
+                if (screensTemp.Values.ElementAt(i).CurrentScreenState != Screen.ScreenState.Hidden &&
+                    screensTemp.Values.ElementAt(i).CurrentScreenState != Screen.ScreenState.CoveredBy)
                 {
-                     // A TopMost screen is removed and added back from the copy, which re-inserts
-                     // it into the dictionary before drawing starts.
-                     if (screens.Values.ElementAt(i).TopMost)
+                     // A TopMost screen is removed and added back from the copy. A dictionary built
+                     // anew has no freed slot for the Add to reuse, so the screen goes to the end.
+                     if (screensTemp.Values.ElementAt(i).TopMost)
                     {
                         //reorganising the keyvalue pair
 
-                        screens.Remove(screens.Keys.ElementAt(i));
+                        screens.Remove(screensTemp.Keys.ElementAt(i));
+                        screens = new Dictionary<String, Screen>(screens);
                         screens.Add(screensTemp.Keys.ElementAt(i), screensTemp.Values.ElementAt(i));
                     }
 
                     else
                     {
-                        screens.Values.ElementAt(i).TopMost = false;
+                        screensTemp.Values.ElementAt(i).TopMost = false;
                     }
                 }
             }

@@ -38,7 +38,7 @@ namespace XNALibrary
 
             // Steps are a fifteenth of the turned vector per call and are not scaled by elapsed
             // time, so the speed depends on how often HandleInput is called.
-            Position -= motion / 15;
+            Position += motion / 15;
 
             Vector3 forwards;
             // Opposite directions are applied independently, so holding Up and Down together

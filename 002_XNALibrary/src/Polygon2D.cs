@@ -77,6 +77,7 @@ namespace XNALibrary
             AddPoint(new Vector2(end.X, start.Y));
             AddPoint(end);
             AddPoint(new Vector2(start.X, end.Y));
+            center = ComputeCenter();
         }
 
         public void AddPoint(Vector2 point)

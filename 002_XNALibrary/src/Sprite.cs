@@ -247,6 +247,7 @@ namespace XNALibrary
         public Sprite()
         {
             tint = Color.White;
+            defaultTint = tint;
             depth = 0;
             effect = SpriteEffects.None;
             position = Vector2.Zero;
@@ -265,6 +266,7 @@ namespace XNALibrary
         {
             this.assetName = assetName;
             tint = Color.White;
+            defaultTint = tint;
             depth = 0;
             effect = SpriteEffects.None;
             position = Vector2.Zero;
@@ -461,10 +463,13 @@ namespace XNALibrary
 
             //update frame rectangle
 
-            frameRect.X = (int)(currentFrame % columns) * frameWidth;
-            frameRect.Y = (int)(currentFrame / columns) * frameHeight;
-            frameRect.Width = frameWidth;
-            frameRect.Height = frameHeight;
+            if (frameNum > 0)
+            {
+                frameRect.X = (int)(currentFrame % columns) * frameWidth;
+                frameRect.Y = (int)(currentFrame / columns) * frameHeight;
+                frameRect.Width = frameWidth;
+                frameRect.Height = frameHeight;
+            }
 
             //Update the sprite rectangle
            
@@ -500,10 +505,13 @@ namespace XNALibrary
 
             //update frame rectangle
 
-            frameRect.X = (int)(currentFrame % columns) * frameWidth;
-            frameRect.Y = (int)(currentFrame / columns) * frameHeight;
-            frameRect.Width = frameWidth;
-            frameRect.Height = frameHeight;
+            if (frameNum > 0)
+            {
+                frameRect.X = (int)(currentFrame % columns) * frameWidth;
+                frameRect.Y = (int)(currentFrame / columns) * frameHeight;
+                frameRect.Width = frameWidth;
+                frameRect.Height = frameHeight;
+            }
 
             //Update the sprite rectangle
             spriteRect = new Rectangle((int)(position.X - origin.X * scale.X),
@@ -587,7 +595,7 @@ namespace XNALibrary
                                   (int)(position.Y - origin.Y * scale.Y),
                                   (int) (frameRect.Width * scale.X), (int) (frameRect.Height * scale.Y));
             //Draw the sprite where there is a recatngle supplied
-            spriteBatch.Draw(texture, new Rectangle(xPos, yPos, width, height), color);
+            spriteBatch.Draw(texture, new Rectangle(xPos, yPos, width, height), frameRect, color);
         }
 
         public void Draw(SpriteBatch spriteBatch, Rectangle rect, Color color)
@@ -603,7 +611,7 @@ namespace XNALibrary
                                   (int)(position.Y - origin.Y * scale.Y),
                                   (int) (frameRect.Width * scale.X), (int) (frameRect.Height * scale.Y));
             //Draw the sprite with a sprite rectangle
-            spriteBatch.Draw(texture, rect, color);
+            spriteBatch.Draw(texture, rect, frameRect, color);
         }
         #endregion
 
@@ -671,6 +679,7 @@ namespace XNALibrary
         /// <param name="animationKey">The key of the animation saved in the sprite</param>
         public void PlayAnimation(String animationKey)
         {
+            spriteState = state.Animating;
             if (animationKey == "none" || animationKey == "None" || animationKey == "NONE")
             {
                 frameStart = 0;
@@ -696,6 +705,7 @@ namespace XNALibrary
 
         public void PlayAnimation(String animationKey, int loopNumber)
         {
+            spriteState = state.Animating;
             if (animationKey == "none" || animationKey == "None" || animationKey == "NONE")
             {
                 frameStart = 0;

@@ -106,7 +106,7 @@ namespace XNALibrary
 					posInTime += gameTime.ElapsedGameTime;
 					int textLength = t.text.Length;
 					int textInDisplayTextLength = displayedText[posInList].Length;
-					float charToTextRatio = (float)t.time.TotalMilliseconds / textLength;
+					float charToTextRatio = (float)t.time.TotalMilliseconds / Math.Max(textLength, 1);
 					if (posInTime.TotalMilliseconds - (textInDisplayTextLength * charToTextRatio) > charToTextRatio)
 					{
 						if (textInDisplayTextLength < t.text.Length)

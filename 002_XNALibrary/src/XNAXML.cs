@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace XNALibrary
 {
@@ -24,8 +25,8 @@ namespace XNALibrary
             float3 = float3.Remove(0, val2.Length + 1);
             string val3 = float3.Substring(0, float3.Length);
 
-            return new Vector3(float.Parse(val1), float.Parse(val2),
-                float.Parse(val3));
+            return new Vector3(float.Parse(val1, CultureInfo.InvariantCulture), float.Parse(val2, CultureInfo.InvariantCulture),
+                float.Parse(val3, CultureInfo.InvariantCulture));
         }
 
         //------------------------------------------------------------------------------------
