@@ -226,11 +226,12 @@ namespace XNALibrary
         public void PlaySong(string songName, bool loop)
         {
             // If no song has been played yet, the song is looked up, and a missing name throws
-            // KeyNotFoundException here. The next check then compares the stored song's Name with
-            // songName.
+            // KeyNotFoundException here. Whatever MediaPlayer plays is stopped, so the next check
+            // starts the song.
             if (currentSong == null)
             {
                 currentSong = songs[songName];
+                MediaPlayer.Stop();
             }
             // A different song was asked for, or the music is stopped (never started, stopped, or
             // ended without looping). The current one is stopped, the new one is looked up, the
