@@ -138,18 +138,26 @@ namespace Tests
                 g.antSpawn2.Spawn();
                 var ant = g.ants.Last();
 
-                h.Pad.Axis(VirtualPad.RightX, 1);
-                h.Pad.Axis(VirtualPad.RightTrigger, 1);
-                h.Frames(2);
-                h.Pad.Axis(VirtualPad.RightTrigger, -1);
-                // Put the ant where the water comes down, at the player's depth.
-                for (int i = 0; i < 60 && bullets.Count > 0; i++)
+                // Squirts once, and each frame until the water lands hands it to place first.
+                void Squirt(Action<Projectile> place)
                 {
-                    var water = (Projectile)bullets[0];
+                    h.Pad.Axis(VirtualPad.RightTrigger, 1);
+                    h.Frames(2);
+                    h.Pad.Axis(VirtualPad.RightTrigger, -1);
+                    for (int i = 0; i < 60 && bullets.Count > 0; i++)
+                    {
+                        place((Projectile)bullets[0]);
+                        h.Frames(1);
+                    }
+                }
+
+                h.Pad.Axis(VirtualPad.RightX, 1);
+                // Put the ant where the water comes down, at the player's depth.
+                Squirt(water =>
+                {
                     if (water.position.Y > 425)
                         GameHarness.Set(ant, "position", water.position);
-                    h.Frames(1);
-                }
+                });
 
                 Assert.Equal(2f, GameHarness.Get<float>(ant, "health"));
                 Assert.True(Particles(GameHarness.Get<ParticleEffect>(player, "splash")) > 0);
@@ -165,15 +173,7 @@ namespace Tests
                 g.hopperSpawn1.Spawn();
                 var hopper = g.hoppers.Last();
                 GameHarness.Set(hopper, "timeLeft", TimeSpan.FromSeconds(100));
-                h.Pad.Axis(VirtualPad.RightTrigger, 1);
-                h.Frames(2);
-                h.Pad.Axis(VirtualPad.RightTrigger, -1);
-                for (int i = 0; i < 60 && bullets.Count > 0; i++)
-                {
-                    var water = (Projectile)bullets[0];
-                    GameHarness.Set(hopper, "position", water.position - new Vector2(0, water.position.Y < 380 ? 80 : -500));
-                    h.Frames(1);
-                }
+                Squirt(water => GameHarness.Set(hopper, "position", water.position - new Vector2(0, water.position.Y < 380 ? 80 : -500)));
                 Assert.Equal(5f, GameHarness.Get<float>(hopper, "health"));
             }
         }
