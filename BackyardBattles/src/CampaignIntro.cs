@@ -180,7 +180,7 @@ namespace Backyard_Battles
         public void ManageDiscussion(TimeSpan elapsedTime)
         {
             if (!progress)
-                timePassed += elapsedTime; ;
+                timePassed += elapsedTime;
 
             if (timePassed >= childTalks1 && discussPos == DicussionTimeline.begin)
             {

@@ -91,8 +91,7 @@ namespace Backyard_Battles
 
                            if(GameManager.devices.HasSelectedStorageDevice() && Gamer.SignedInGamers[GameManager.player.Index] != null)
                             {
-                                GameData forLevel = new GameData();
-                                forLevel = GameManager.devices.LoadGame("BackBatt", GameManager.player.Gamertag);
+                                GameData forLevel = GameManager.devices.LoadGame("BackBatt", GameManager.player.Gamertag);
                                 GameManager.data.unlockedLevel = forLevel.unlockedLevel;
                             }
                         }
@@ -107,8 +106,7 @@ namespace Backyard_Battles
 
                             if (GameManager.devices.HasSelectedStorageDevice() && Gamer.SignedInGamers[GameManager.player.Index] != null)
                             {
-                                GameData forLevel = new GameData();
-                                forLevel = GameManager.devices.LoadGame("BackBatt", GameManager.player.Gamertag);
+                                GameData forLevel = GameManager.devices.LoadGame("BackBatt", GameManager.player.Gamertag);
                                 GameManager.data.unlockedLevel = forLevel.unlockedLevel;
                             }
                         }

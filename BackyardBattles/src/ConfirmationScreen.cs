@@ -138,8 +138,6 @@ namespace Backyard_Battles
         {
             spriteBatch.Begin();
 
-            float easing = (float)Math.Pow(1f - TransitionPosition, 2);
-
             background.Draw(spriteBatch, new Vector2(TransitionEffect.slideInAndOut(ScreenManager.screenCenter, TransitionPosition, currentScreenState).X, GameManager.screens.screenCenter.Y), new Color((byte)(TransitionPosition * 255), (byte)(TransitionPosition * 255), (byte)(TransitionPosition * 255), TransitionAlpha));
            
             for (int i = 0; i < menuEntries.Count; i++)

@@ -115,7 +115,6 @@ namespace Backyard_Battles
         {
             spriteBatch.Begin();
 
-            float easing = (float)Math.Pow(1 - TransitionPosition, 2);
             background.Draw(spriteBatch, 
                new Vector2(TransitionEffect.slideInAndOut(ScreenManager.screenCenter, TransitionPosition, currentScreenState).X, 
                 GameManager.screens.screenCenter.Y),

@@ -645,8 +645,7 @@ namespace Backyard_Battles
                 List<Polygon2D> obstaclePolys = new List<Polygon2D>();
                 foreach (Obstacle2D obstacle in obstacles)
                 {
-                    Polygon2D temp = obstacle.collisionPoly;
-                    obstaclePolys.Add(temp);
+                    obstaclePolys.Add(obstacle.collisionPoly);
                 }
                 levelMade = true;
             }

@@ -143,8 +143,6 @@ namespace Backyard_Battles
 
             spriteBatch.Begin();
 
-            float distanceFromheroesPosition = (float)Math.Pow(1 - TransitionPosition, 2);       
-
             // Background
             background.Draw(spriteBatch
                  , new Vector2(TransitionEffect.slideInAndOut(screenManager.screenCenter,

@@ -93,7 +93,6 @@ namespace Backyard_Battles{
         //draws the screen and any content associated with the screen
         public override void Draw(SpriteBatch spriteBatch, XNALibrary.PrimitiveBatch primBatch){
             spriteBatch.Begin();
-            float alpha = (float)Math.Pow(1 - TransitionPosition, 2);
             background.Draw(spriteBatch, new Vector2(XNALibrary.TransitionEffect.slideInAndOut(ScreenManager.screenCenter, TransitionPosition, currentScreenState).X
                 , XNALibrary.GameManager.screens.screenCenter.Y), new Color((byte)(TransitionPosition * 255), (byte)(TransitionPosition * 255), (byte)(TransitionPosition * 255), TransitionAlpha));
             for(int i=0; i < menuEntries.Count; i++){
