@@ -179,7 +179,7 @@ namespace Backyard_Battles
                 }
 
             }
-            wanderPos = Movement.MoveTarget(wanderPos, wayPoint, (float)rand.Next(3, 5));
+            wanderPos = Movement.MoveTarget(wanderPos, wayPoint, rand.Next(3, 5));
             if (wanderPos.X - wayPoint.X <= 0)
             {
                 image.Effect = SpriteEffects.FlipHorizontally;
@@ -194,7 +194,7 @@ namespace Backyard_Battles
         {
             if ((position - myEnemy.position).Length() <= attackDistance)
             {
-                position = Movement.MoveTarget(position, myEnemy.position, (float)rand.Next(3, 5));
+                position = Movement.MoveTarget(position, myEnemy.position, rand.Next(3, 5));
 
                 if (depth < myEnemy.depth)
                 {

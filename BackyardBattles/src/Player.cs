@@ -27,7 +27,7 @@ namespace Backyard_Battles
         Sprite shadow;
 
         public Vector2 position = new Vector2(640, 360);
-        Vector2 velocity = new Vector2(0, 0);
+        Vector2 velocity = Vector2.Zero;
 
         public float depth = 5;
 
@@ -219,20 +219,19 @@ namespace Backyard_Battles
                     ammo -= 1;
                     GameManager.audio.PlaySound("Squirt");
                     Matrix mat = Matrix.CreateTranslation(new Vector3(86, 0, 0)) * Matrix.CreateRotationZ(rightArm.Rotation);
-                    Vector3 a = new Vector3(0, 0, 0);
-                    a = Vector3.Transform(a, mat);
+                    Vector3 nozzle = Vector3.Transform(Vector3.Zero, mat);
 
                     if (profile.Effect == SpriteEffects.None)
                     {
-                        Projectile r = new Projectile(new Vector2(a.X, a.Y) + position + new Vector2(-7, -20), rightArm.Rotation, profile.Depth);
-                        waterBullets.Add(r);
-                        r.LoadContent(GameManager.content);
+                        Projectile bullet = new Projectile(new Vector2(nozzle.X, nozzle.Y) + position + new Vector2(-7, -20), rightArm.Rotation, profile.Depth);
+                        waterBullets.Add(bullet);
+                        bullet.LoadContent(GameManager.content);
                     }
                     if (profile.Effect == SpriteEffects.FlipHorizontally)
                     {
-                        Projectile r = new Projectile(new Vector2(a.X, a.Y) + position + new Vector2(7, -20), rightArm.Rotation, profile.Depth);
-                        waterBullets.Add(r);
-                        r.LoadContent(GameManager.content);
+                        Projectile bullet = new Projectile(new Vector2(nozzle.X, nozzle.Y) + position + new Vector2(7, -20), rightArm.Rotation, profile.Depth);
+                        waterBullets.Add(bullet);
+                        bullet.LoadContent(GameManager.content);
                     }
                 }
             }

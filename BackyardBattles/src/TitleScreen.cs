@@ -86,7 +86,7 @@ namespace Backyard_Battles
 
                 if (i == 0 && GameManager.input.keyPressed(Keys.A))
                 {
-                    GameManager.player.Index = (PlayerIndex)0;
+                    GameManager.player.Index = PlayerIndex.One;
 
                     screenManager.SwapScreen("Title", "MainMenu");
 
