@@ -93,7 +93,7 @@ namespace XNALibrary
 
             public float GetVolume()
             {
-                return MathHelper.Lerp(SourceVolume, TargetVolume, (float)time.Ticks / (float)duration.Ticks);
+                return MathHelper.Lerp(SourceVolume, TargetVolume, (float)time.Ticks / duration.Ticks);
             }
         }
 
@@ -477,8 +477,7 @@ namespace XNALibrary
         /// </summary>
         public void SoundVolumeAll(string catName, float volume)
         {
-            AudioCategory tempCat = engine.GetCategory("Default");
-            tempCat.SetVolume(volume);
+            engine.GetCategory("Default").SetVolume(volume);
         }
 
         /// <summary>

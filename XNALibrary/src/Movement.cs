@@ -48,8 +48,7 @@ namespace XNALibrary
             // Pi.
             var y = objectPos.Y - targetPos.Y;
             //Use math's ATan2 function, because it handles all negatives automatically.
-            var hit = (float)Math.Atan2(y, x);
-            return hit;
+            return (float)Math.Atan2(y, x);
         }
 
         /// <summary>
@@ -79,11 +78,10 @@ namespace XNALibrary
             var x = objectPos.X - targetPos.X;
             var y = objectPos.Y - targetPos.Y;
             var targetAngle = (float)Math.Atan2(y, x);
-            var x0 = targetAngle - objectRot;
             // Wrapping picks the shorter way round. With a target angle of 3.0 and objectRot of
             // -3.0, the raw difference of 6.0 becomes about -0.28, a small turn instead of almost
             // a full circle.
-            var toTurn = WrapAngle(x0);
+            var toTurn = WrapAngle(targetAngle - objectRot);
 
             // Limits the turn per call. With objectRot 0, a wrapped difference of 3.0 and
             // turnSpeed 0.1, the result is 0.1. Once the remaining difference is under turnSpeed,

@@ -62,8 +62,7 @@ namespace XNALibrary
 
 		public void AddText(string text, TimeSpan typeOutTime, Vector2 position, Justification just)
 		{
-			TypedOutText t = new TypedOutText(text, typeOutTime, position, just);
-			elementList.Add(t);
+			elementList.Add(new TypedOutText(text, typeOutTime, position, just));
 			displayedText.Add("");
 		}
 
@@ -77,8 +76,7 @@ namespace XNALibrary
 
 		public Vector2 AdjustForCenter(string phrase, SpriteFont font)
 		{
-			Vector2 adjustment = font.MeasureString(phrase) / 2;
-			return adjustment;
+			return font.MeasureString(phrase) / 2;
 		}
 
 		public void Update(GameTime gameTime)
@@ -86,7 +84,7 @@ namespace XNALibrary
 			if (posInList < elementList.Count)
 			{
 				//Delay time
-				if (elementList[posInList].GetType() == new TimeSpan().GetType())
+				if (elementList[posInList].GetType() == typeof(TimeSpan))
 				{
 					TimeSpan timeDelay = (TimeSpan)elementList.ElementAt(posInList);
 
@@ -100,7 +98,7 @@ namespace XNALibrary
 					}
 				}
 				//typed out text
-				if (elementList[posInList].GetType() == new TypedOutText().GetType())
+				if (elementList[posInList].GetType() == typeof(TypedOutText))
 				{
 					TypedOutText t = (TypedOutText)elementList.ElementAt(posInList);
 					posInTime += gameTime.ElapsedGameTime;
@@ -133,7 +131,7 @@ namespace XNALibrary
 			
 				for (int i = 0; i < elementList.Count; i++)
 				{
-					if (elementList[i].GetType() == new TypedOutText().GetType())
+					if (elementList[i].GetType() == typeof(TypedOutText))
 					{
 						float offset = 0;
 						Vector2 adjustedPosition = Vector2.Zero;
