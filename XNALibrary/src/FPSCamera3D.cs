@@ -30,7 +30,7 @@ namespace XNALibrary
             // direction the camera faces.
             Quaternion quat = Quaternion.CreateFromAxisAngle(Vector3.Up, rotationY) *
                             Quaternion.CreateFromAxisAngle(Vector3.Right, rotationX) *
-                            Quaternion.CreateFromAxisAngle(new Vector3(0f, 0f, 1f), rotationZ);
+                            Quaternion.CreateFromAxisAngle(Vector3.UnitZ, rotationZ);
 
             Vector3 motion = Vector3.Transform(new Vector3(
                                 input.ThumbStickPositionX(PlayerIndex.One, false),

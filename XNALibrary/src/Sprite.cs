@@ -255,7 +255,6 @@ namespace XNALibrary
             scale = Vector2.One;
             rotation = 0;
             spriteState = state.Stopped;
-            spriteState = state.Stopped;
         }
 
         /// <summary>
@@ -273,7 +272,6 @@ namespace XNALibrary
             origin = Vector2.Zero;
             scale = Vector2.One;
             rotation = 0;
-            spriteState = state.Stopped;
             spriteState = state.Stopped;
         }
 
