@@ -11,7 +11,7 @@ using XNALibrary;
 namespace Tests
 {
     /// <summary>
-    /// The library's jobs, through its public calls, with the game's GameManager in place.
+    /// The library's uses, through its public calls, with the game's GameManager in place.
     /// </summary>
     public class LibraryTests
     {
