@@ -25,9 +25,9 @@ namespace XNALibrary
         {
             get
             {
-                int tempWidth = GameManager.screens.screenWidth;
-                int tempHeight = GameManager.screens.screenHeight;
-                return new Rectangle((int)(position.X - tempWidth / 2 + GameManager.screens.screenCenter.X), (int)(position.Y - tempHeight / 2 + GameManager.screens.screenCenter.Y), tempWidth, tempHeight);
+                int width = GameManager.screens.screenWidth;
+                int height = GameManager.screens.screenHeight;
+                return new Rectangle((int)(position.X - width / 2 + GameManager.screens.screenCenter.X), (int)(position.Y - height / 2 + GameManager.screens.screenCenter.Y), width, height);
             }
         }
 

@@ -89,13 +89,13 @@ namespace XNALibrary
         public Vector2 ComputeCenter()
         {
             int pointCount = 0;
-            Vector2 temp = Vector2.Zero;
+            Vector2 sum = Vector2.Zero;
             foreach (Vector2 point in points)
             {
-                temp += point;
+                sum += point;
                 pointCount++;
             }
-            return new Vector2(temp.X/pointCount,temp.Y/pointCount);
+            return new Vector2(sum.X/pointCount,sum.Y/pointCount);
         }
 
         public void Update(GameTime gameTime)

@@ -16,10 +16,6 @@ namespace XNALibrary
 			public Vector2 position;
 			public Justification justification;
 
-			public TypedOutText()
-			{
-			}
-
 			public TypedOutText(string text, TimeSpan time, Vector2 pos, Justification just)
 			{
 				this.text = text;
